@@ -131,7 +131,7 @@ namespace UserTestWindow
         //-----------------------------------------------------------------------------
         public void Dispose()
         {
-            namedPipe.Dispose();
+            namedPipe?.Dispose();
 
         }
 

@@ -115,6 +115,8 @@ namespace UserTestWindow
 
                 Thread comThread = new Thread(connectionThreadRun);
                 comThread.Name = "communicationThread";
+                // A background thread ends with the window, even while it waits on the pipe.
+                comThread.IsBackground = true;
                 comThread.Start();
             }
 
@@ -184,6 +186,13 @@ namespace UserTestWindow
                     runningProgressBar.Value = testerData.numberOfDoneTests;
                 }));
             }
+
+            // The link is over once the loop ends: release the pipe and say so.
+            client.DestroyPipe();
+            this.Dispatcher.BeginInvoke(new ThreadStart(delegate
+            {
+                connectionStatus.Text = "disconnected";
+            }));
         }
 
         private void elementCategoryList_change(object sender, SelectionChangedEventArgs e)
@@ -196,12 +205,17 @@ namespace UserTestWindow
             Dictionary<string, string> args = new Dictionary<string, string>();
             string[] argString = Environment.GetCommandLineArgs();
             
-            // Index 0 is the executable path, so it is skipped. A split with no '=' throws on
-            // arg[1], and a repeated key throws on Add.
+            // Index 0 is the executable path, so it is skipped. A value may hold '='; an argument
+            // without '=' is skipped, and for a repeated key the first one counts.
             for(int i = 1; i < argString.Length; ++i)
             {
-                string[] arg = argString[i].Split('=');
+                string[] arg = argString[i].Split(new char[] { '=' }, 2);
                 
+                if (arg.Length < 2 || args.ContainsKey(arg[0]))
+                {
+                    continue;
+                }
+
                 args.Add(arg[0], arg[1]);
             }
 
