@@ -31,7 +31,7 @@ namespace UserTestWindow
                 // result.
                 namedPipe.Connect(2000);
             }
-            catch(System.TimeoutException toe)
+            catch(System.TimeoutException)
             {
                 return false;
             }
@@ -66,7 +66,6 @@ namespace UserTestWindow
                 const int BUFFER_SIZE = 1024;
                 byte[] _buffer = new byte[BUFFER_SIZE];
                 byte[] message_bytes = new byte[0];
-                StringBuilder messageBuilder = new StringBuilder();                
 
                 do
                 {
@@ -78,15 +77,15 @@ namespace UserTestWindow
                     {
                         // Drops the unused tail of a short read so that stale bytes from an
                         // earlier chunk are not appended.
-                        _buffer = _buffer.Take<byte>(bytesRead).ToArray();
+                        _buffer = _buffer.Take(bytesRead).ToArray();
                     }
 
-                    message_bytes = message_bytes.Concat<byte>(_buffer).ToArray();
+                    message_bytes = message_bytes.Concat(_buffer).ToArray();
                 }
                 while (!namedPipe.IsMessageComplete);
 
 
-                message = System.Text.Encoding.UTF8.GetString(message_bytes.ToArray());
+                message = Encoding.UTF8.GetString(message_bytes);
                 
                 // An empty result counts as failure, which ends the caller's receive loop.
                 if (string.IsNullOrEmpty(message))

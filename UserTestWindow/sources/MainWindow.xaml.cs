@@ -24,7 +24,7 @@ namespace UserTestWindow
                 throw new NotImplementedException("Invalid ETestState");
             }
 
-            switch ((value as ETestStatus?))
+            switch ((ETestStatus)value)
             {
                 case ETestStatus.NONE:
                     return "../images/Waiting2.png";
@@ -55,7 +55,7 @@ namespace UserTestWindow
                 throw new NotImplementedException("Invalid ETestState");
             }
 
-            switch ((value as ETestStatus?))
+            switch ((ETestStatus)value)
             {
                 case ETestStatus.NONE:
                     {
@@ -182,7 +182,7 @@ namespace UserTestWindow
                     documentInfoList.ItemsSource = testerData.openedDocumentInfo.documentItems;
                     testList.ItemsSource = testerData.tests;
                     // Example: with 10 tests and 4 done, the bar is 40% full.
-                    runningProgressBar.Maximum = (double)testerData.tests.Count;
+                    runningProgressBar.Maximum = testerData.tests.Count;
                     runningProgressBar.Value = testerData.numberOfDoneTests;
                 }));
             }
