@@ -130,7 +130,7 @@ namespace UserTestWindow
         //-----------------------------------------------------------------------------
         public void Dispose()
         {
-            namedPipe?.Dispose();
+            DestroyPipe();
 
         }
 
